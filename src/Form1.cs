@@ -20,10 +20,13 @@ namespace TestLUIS
             InitializeComponent();
         }
 
+        // The LUIS endpoint: LUIS_ENDPOINT from the environment, read each time a URL is built.
+        public static string Endpoint => Environment.GetEnvironmentVariable("LUIS_ENDPOINT") ?? "https://luis-resource.example/";
+
         public async static Task Main2()
         {
             var key = "YOUR_LUIS_KEY";
-            var predictionEndpoint = "https://luis-resource.example/";
+            var predictionEndpoint = Endpoint;
             var appName = "Contoso Pizza Company";
             var versionId = "0.1";
             var intentName = "OrderPizzaIntent";
@@ -146,7 +149,7 @@ namespace TestLUIS
             try
             {
                 HttpWebRequest myHttpWebRequest = (HttpWebRequest)WebRequest.
-                    Create("https://luis-resource.example/luis/prediction/v3.0/apps/YOUR_SPANISH_APP_ID/slots/production/predict?verbose=true&show-all-intents=true&log=true&subscription-key=YOUR_LUIS_KEY&query=YOUR_QUERY_HERE");
+                    Create(Endpoint + "luis/prediction/v3.0/apps/YOUR_SPANISH_APP_ID/slots/production/predict?verbose=true&show-all-intents=true&log=true&subscription-key=YOUR_LUIS_KEY&query=YOUR_QUERY_HERE");
                 
                 HttpWebResponse myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.GetResponse();
                 myHttpWebResponse.Close();
@@ -173,7 +176,7 @@ namespace TestLUIS
             {
                 if(language == "SPANISH")
                 {
-                string json = webClient.DownloadString("https://luis-resource.example/luis/prediction/v3.0/apps/YOUR_SPANISH_APP_ID/slots/production/predict?verbose=true&show-all-intents=true&log=true&subscription-key=YOUR_LUIS_KEY&query=" + Uri.EscapeDataString(TextBoxInput1.Text));
+                string json = webClient.DownloadString(Endpoint + "luis/prediction/v3.0/apps/YOUR_SPANISH_APP_ID/slots/production/predict?verbose=true&show-all-intents=true&log=true&subscription-key=YOUR_LUIS_KEY&query=" + Uri.EscapeDataString(TextBoxInput1.Text));
                     string outString = "";
                     Console.WriteLine("start decode");
                     Welcome5 dataObject = ParsedJSON.FromJson(json);
@@ -364,7 +367,7 @@ namespace TestLUIS
                     TextBoxOutput1.Text = outString;
                 }else
                 {
-                    string json = webClient.DownloadString("https://luis-resource.example/luis/prediction/v3.0/apps/YOUR_ENGLISH_APP_ID/slots/production/predict?verbose=true&show-all-intents=true&log=true&subscription-key=YOUR_LUIS_KEY&query=" + Uri.EscapeDataString(TextBoxInput1.Text));
+                    string json = webClient.DownloadString(Endpoint + "luis/prediction/v3.0/apps/YOUR_ENGLISH_APP_ID/slots/production/predict?verbose=true&show-all-intents=true&log=true&subscription-key=YOUR_LUIS_KEY&query=" + Uri.EscapeDataString(TextBoxInput1.Text));
                     TextBoxOutput1.Text = json;
                     Console.WriteLine(json);
                     Welcome5 dataObject = ParsedJSON.FromJson(json);

@@ -1,6 +1,6 @@
 // Stand-in for the LUIS SDK packages (Authoring, and Runtime v3), which no registry here serves:
 // only the members that Form1 calls. They send the service's requests over HTTP to Endpoint,
-// with the key in the Ocp-Apim-Subscription-Key header.
+// with the key in the Ocp-Apim-Subscription-Key header; stubs/LuisServer.cs answers them here.
 using System;
 using System.Net.Http;
 using System.Text;

@@ -1,9 +1,41 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
+using LuisStandIn;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using TestLUIS;
 using Xunit;
+
+// The LUIS stand-in on a free loopback port, with LUIS_ENDPOINT pointing at it.
+public class LuisServerFixture : IDisposable
+{
+    private readonly HttpListener server;
+
+    public LuisServerFixture()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var endpoint = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+        probe.Stop();
+        server = LuisServer.Start(endpoint);
+        Environment.SetEnvironmentVariable("LUIS_ENDPOINT", endpoint);
+    }
+
+    public void Dispose()
+    {
+        server.Close();
+        Environment.SetEnvironmentVariable("LUIS_ENDPOINT", null);
+    }
+}
+
+[CollectionDefinition("Form")]
+public class FormCollection : ICollectionFixture<LuisServerFixture>
+{
+}
 
 [Collection("Form")]
 public class FormTests
@@ -18,6 +50,18 @@ public class FormTests
     private static void Click(Control button)
     {
         typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { EventArgs.Empty });
+    }
+
+    private static string SendQuery(Form1 form, string query)
+    {
+        form.Controls.OfType<TextBox>().Single(box => box != form.TextBoxOutput1).Text = query;
+        Click(form.CheckBox004);
+        return form.TextBoxOutput1.Text;
+    }
+
+    private static string Lines(params string[] lines)
+    {
+        return string.Join(Environment.NewLine, lines);
     }
 
     [Fact]
@@ -43,6 +87,45 @@ public class FormTests
             Click(form.CheckBox001);
             Assert.Equal("Language: SPANISH", form.TextBoxOutput1.Text);
             Assert.Equal("SPANISH", form.language);
+        }
+    }
+
+    [Fact]
+    public void SendQueryInSpanishShowsWhoWhatAndWhenWithEachWordsPartOfSpeech()
+    {
+        using (var form = ShowForm())
+        {
+            Assert.Equal(Lines("QUERY: El cliente amable compra las pizzas grandes mañana", "",
+                "Quien? El cliente amable", "DESC: (El|ART) (cliente|SUST) (amable|ADJ) ", "",
+                "Que? compra las pizzas grandes", "DESC: (compra|VERB) (las|ART) (pizzas|SUST) (grandes|ADJ) ", "",
+                "Cuando? mañana"), SendQuery(form, "El cliente amable compra las pizzas grandes mañana"));
+
+            Assert.Equal(Lines("QUERY: El administrador del sistema cambia los datos y las claves rápidamente por la tarde", "",
+                "Quien? El administrador del sistema", "DESC: (El|ART) (administrador|SUST) (del|PREP) (sistema|SUST) ", "",
+                "Que? cambia los datos y las claves rápidamente",
+                "DESC: (cambia|VERB) (los|ART) (datos|SUST) (y|CONJ) (las|ART) (claves|SUST) (rápidamente|ADV) ", "",
+                "Cuando? por la tarde"), SendQuery(form, "El administrador del sistema cambia los datos y las claves rápidamente por la tarde"));
+        }
+    }
+
+    [Fact]
+    public void SendQueryWithAnEmptyInputLeavesTheSectionsEmpty()
+    {
+        using (var form = ShowForm())
+        {
+            Assert.Equal(Lines("QUERY: ", "", "Quien? ", "DESC: ", "", "Que? ", "DESC: ", "", "Cuando? "), SendQuery(form, ""));
+        }
+    }
+
+    [Fact]
+    public void SendQueryInEnglishShowsTheRawAnswer()
+    {
+        using (var form = ShowForm())
+        {
+            Click(form.CheckBox002);
+            var answer = JObject.Parse(SendQuery(form, "The customer orders pizza today"));
+            Assert.Equal("The customer orders pizza today", (string)answer["query"]);
+            Assert.Equal("customer", (string)answer["prediction"]["entities"]["QuienEntity"][0]["SUST"][0]);
         }
     }
 }
