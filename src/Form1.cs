@@ -139,7 +139,7 @@ namespace TestLUIS
         }
         private async void checkBox003_Click(object sender, EventArgs e)
         {
-
+            await Main2();
         }
         private async void checkBox004_Click(object sender, EventArgs e)
         {

@@ -1,8 +1,10 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using LuisStandIn;
 using Newtonsoft.Json;
@@ -127,5 +129,34 @@ public class FormTests
             Assert.Equal("The customer orders pizza today", (string)answer["query"]);
             Assert.Equal("customer", (string)answer["prediction"]["entities"]["QuienEntity"][0]["SUST"][0]);
         }
+    }
+
+    [Fact]
+    public void TestButtonCreatesAnAppAndPrintsThePredictionOfMain2sQuery()
+    {
+        var console = new StringWriter();
+        var standardOutput = Console.Out;
+        Console.SetOut(console);
+        try
+        {
+            using (var form = ShowForm())
+            {
+                Click(form.CheckBox003);
+                for (var waited = 0; waited < 20000 && !console.ToString().TrimEnd().EndsWith("}"); waited += 20)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(20);
+                }
+            }
+        }
+        finally
+        {
+            Console.SetOut(standardOutput);
+        }
+        var output = console.ToString();
+        Assert.StartsWith("KOKO", output);
+        var entities = JObject.Parse(output.Substring(output.IndexOf('{')))["prediction"]["entities"]["$instance"];
+        Assert.Equal("El administrador", (string)entities["QuienEntity"][0]["text"]);
+        Assert.Equal("cambia los datos", (string)entities["QueEntity"][0]["text"]);
     }
 }
