@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using LuisStandIn;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using TestLUIS;
 using Xunit;
