@@ -139,7 +139,14 @@ namespace TestLUIS
         }
         private async void checkBox003_Click(object sender, EventArgs e)
         {
-            await Main2();
+            try
+            {
+                await Main2();
+            }
+            catch (Exception e1)
+            {
+                Console.WriteLine(e1.Message);
+            }
         }
         private async void checkBox004_Click(object sender, EventArgs e)
         {
@@ -151,7 +158,7 @@ namespace TestLUIS
                 HttpWebRequest myHttpWebRequest = (HttpWebRequest)WebRequest.
                     Create(Endpoint + "luis/prediction/v3.0/apps/YOUR_SPANISH_APP_ID/slots/production/predict?verbose=true&show-all-intents=true&log=true&subscription-key=YOUR_LUIS_KEY&query=YOUR_QUERY_HERE");
                 
-                HttpWebResponse myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.GetResponse();
+                HttpWebResponse myHttpWebResponse = (HttpWebResponse)await myHttpWebRequest.GetResponseAsync();
                 myHttpWebResponse.Close();
 
             }
@@ -172,11 +179,13 @@ namespace TestLUIS
                 Console.WriteLine(e1.Message);
             }
 
+            try
+            {
             using (var webClient = new WebClient())
             {
                 if(language == "SPANISH")
                 {
-                string json = webClient.DownloadString(Endpoint + "luis/prediction/v3.0/apps/YOUR_SPANISH_APP_ID/slots/production/predict?verbose=true&show-all-intents=true&log=true&subscription-key=YOUR_LUIS_KEY&query=" + Uri.EscapeDataString(TextBoxInput1.Text));
+                string json = await webClient.DownloadStringTaskAsync(Endpoint + "luis/prediction/v3.0/apps/YOUR_SPANISH_APP_ID/slots/production/predict?verbose=true&show-all-intents=true&log=true&subscription-key=YOUR_LUIS_KEY&query=" + Uri.EscapeDataString(TextBoxInput1.Text));
                     string outString = "";
                     Console.WriteLine("start decode");
                     Welcome5 dataObject = ParsedJSON.FromJson(json);
@@ -367,11 +376,16 @@ namespace TestLUIS
                     TextBoxOutput1.Text = outString;
                 }else
                 {
-                    string json = webClient.DownloadString(Endpoint + "luis/prediction/v3.0/apps/YOUR_ENGLISH_APP_ID/slots/production/predict?verbose=true&show-all-intents=true&log=true&subscription-key=YOUR_LUIS_KEY&query=" + Uri.EscapeDataString(TextBoxInput1.Text));
+                    string json = await webClient.DownloadStringTaskAsync(Endpoint + "luis/prediction/v3.0/apps/YOUR_ENGLISH_APP_ID/slots/production/predict?verbose=true&show-all-intents=true&log=true&subscription-key=YOUR_LUIS_KEY&query=" + Uri.EscapeDataString(TextBoxInput1.Text));
                     TextBoxOutput1.Text = json;
                     Console.WriteLine(json);
                     Welcome5 dataObject = ParsedJSON.FromJson(json);
                 }
+            }
+            }
+            catch (WebException e1)
+            {
+                TextBoxOutput1.Text = e1.Message;
             }
             Console.WriteLine("okokok");
 

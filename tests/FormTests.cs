@@ -18,12 +18,21 @@ public class LuisServerFixture : IDisposable
 
     public LuisServerFixture()
     {
+        Endpoint = FreeEndpoint();
+        server = LuisServer.Start(Endpoint);
+        Environment.SetEnvironmentVariable("LUIS_ENDPOINT", Endpoint);
+    }
+
+    public string Endpoint { get; }
+
+    // An endpoint on a loopback port that nothing listens on.
+    public static string FreeEndpoint()
+    {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         var endpoint = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
         probe.Stop();
-        server = LuisServer.Start(endpoint);
-        Environment.SetEnvironmentVariable("LUIS_ENDPOINT", endpoint);
+        return endpoint;
     }
 
     public void Dispose()
@@ -41,8 +50,17 @@ public class FormCollection : ICollectionFixture<LuisServerFixture>
 [Collection("Form")]
 public class FormTests
 {
+    private readonly LuisServerFixture luis;
+
+    public FormTests(LuisServerFixture luis)
+    {
+        this.luis = luis;
+    }
+
+    // The form, with its answers arriving on this thread as under Application.Run.
     private static Form1 ShowForm()
     {
+        SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
         var form = new Form1();
         form.Show();
         return form;
@@ -56,8 +74,20 @@ public class FormTests
     private static string SendQuery(Form1 form, string query)
     {
         form.Controls.OfType<TextBox>().Single(box => box != form.TextBoxOutput1).Text = query;
+        form.TextBoxOutput1.Text = "";
         Click(form.CheckBox004);
+        Assert.Equal("", form.TextBoxOutput1.Text); // the form is free while the request is under way
+        WaitFor(() => form.TextBoxOutput1.Text != "");
         return form.TextBoxOutput1.Text;
+    }
+
+    private static void WaitFor(Func<bool> done)
+    {
+        for (var waited = 0; waited < 20000 && !done(); waited += 20)
+        {
+            Application.DoEvents();
+            Thread.Sleep(20);
+        }
     }
 
     private static string Lines(params string[] lines)
@@ -141,11 +171,7 @@ public class FormTests
             using (var form = ShowForm())
             {
                 Click(form.CheckBox003);
-                for (var waited = 0; waited < 20000 && !console.ToString().TrimEnd().EndsWith("}"); waited += 20)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(20);
-                }
+                WaitFor(() => console.ToString().TrimEnd().EndsWith("}"));
             }
         }
         finally
@@ -157,5 +183,33 @@ public class FormTests
         var entities = JObject.Parse(output.Substring(output.IndexOf('{')))["prediction"]["entities"]["$instance"];
         Assert.Equal("El administrador", (string)entities["QuienEntity"][0]["text"]);
         Assert.Equal("cambia los datos", (string)entities["QueEntity"][0]["text"]);
+    }
+
+    [Fact]
+    public void SendQueryAndTestShowTheErrorWhenTheServiceIsDown()
+    {
+        var down = LuisServerFixture.FreeEndpoint();
+        var error = Assert.Throws<WebException>(() => new WebClient().DownloadString(down)).Message;
+        var console = new StringWriter();
+        var standardOutput = Console.Out;
+        Environment.SetEnvironmentVariable("LUIS_ENDPOINT", down);
+        try
+        {
+            var testError = Assert.ThrowsAnyAsync<Exception>(Form1.Main2).Result.Message;
+            Console.SetOut(console);
+            using (var form = ShowForm())
+            {
+                Assert.Equal(error, SendQuery(form, "El cliente compra pizzas"));
+                console.GetStringBuilder().Clear();
+                Click(form.CheckBox003);
+                WaitFor(() => console.ToString() != "");
+                Assert.Equal(testError + Environment.NewLine, console.ToString());
+            }
+        }
+        finally
+        {
+            Console.SetOut(standardOutput);
+            Environment.SetEnvironmentVariable("LUIS_ENDPOINT", luis.Endpoint);
+        }
     }
 }
