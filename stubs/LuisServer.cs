@@ -144,7 +144,7 @@ namespace LuisStandIn
                 cuando--;
             }
             // Quien: the words before the verb; Que: from the verb to Cuando.
-            var verb = tags.Take(cuando).ToList().IndexOf("VERB");
+            var verb = tags.IndexOf("VERB", 0, cuando);
             if (verb < 0)
             {
                 verb = cuando;
