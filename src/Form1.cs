@@ -188,7 +188,7 @@ namespace TestLUIS
                 string json = await webClient.DownloadStringTaskAsync(Endpoint + "luis/prediction/v3.0/apps/YOUR_SPANISH_APP_ID/slots/production/predict?verbose=true&show-all-intents=true&log=true&subscription-key=YOUR_LUIS_KEY&query=" + Uri.EscapeDataString(TextBoxInput1.Text));
                     string outString = "";
                     Console.WriteLine("start decode");
-                    Welcome5 dataObject = ParsedJSON.FromJson(json);
+                    PredictionResponse dataObject = ParsedJSON.FromJson(json);
                     outString += "QUERY: ";
                     outString += dataObject.Query + Environment.NewLine;
 
@@ -379,7 +379,7 @@ namespace TestLUIS
                     string json = await webClient.DownloadStringTaskAsync(Endpoint + "luis/prediction/v3.0/apps/YOUR_ENGLISH_APP_ID/slots/production/predict?verbose=true&show-all-intents=true&log=true&subscription-key=YOUR_LUIS_KEY&query=" + Uri.EscapeDataString(TextBoxInput1.Text));
                     TextBoxOutput1.Text = json;
                     Console.WriteLine(json);
-                    Welcome5 dataObject = ParsedJSON.FromJson(json);
+                    PredictionResponse dataObject = ParsedJSON.FromJson(json);
                 }
             }
             }

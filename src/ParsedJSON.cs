@@ -6,6 +6,6 @@ namespace TestLUIS
 {
     public class ParsedJSON
     {
-        public static Welcome5 FromJson(string json) => JsonConvert.DeserializeObject<Welcome5>(json, TestLUIS.Converter.Settings);
+        public static PredictionResponse FromJson(string json) => JsonConvert.DeserializeObject<PredictionResponse>(json, TestLUIS.Converter.Settings);
     }
 }

@@ -4,6 +4,6 @@ namespace TestLUIS
 {
     public static class Serialize
     {
-        public static string ToJson(this Welcome5 self) => JsonConvert.SerializeObject(self, TestLUIS.Converter.Settings);
+        public static string ToJson(this PredictionResponse self) => JsonConvert.SerializeObject(self, TestLUIS.Converter.Settings);
     }
 }

@@ -10,7 +10,7 @@ public class JsonModelTests
     private static string WithInstance(ModelType modelType, RecognitionSource source)
     {
         var instance = new ArTe { ModelType = modelType, RecognitionSources = new[] { source } };
-        return new Welcome5 { Prediction = new Prediction { Entities = new Entities { Instance = new EntitiesInstance { QuienEntity = new[] { instance } } } } }.ToJson();
+        return new PredictionResponse { Prediction = new Prediction { Entities = new Entities { Instance = new EntitiesInstance { QuienEntity = new[] { instance } } } } }.ToJson();
     }
 
     [Fact]

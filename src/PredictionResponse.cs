@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 
 namespace TestLUIS
 {
-    public class Welcome5
+    public class PredictionResponse
     {
         [JsonProperty("query")]
         public string Query { get; set; }
