@@ -61,10 +61,10 @@ namespace TestLUIS
         }
 
         public TextBox TextBoxOutput1 = new TextBox();
-        public CheckBox CheckBox001 = new CheckBox();
-        public CheckBox CheckBox002 = new CheckBox();
-        public CheckBox CheckBox003 = new CheckBox();
-        public CheckBox CheckBox004 = new CheckBox();
+        public CheckBox CheckBoxSpanish = new CheckBox();
+        public CheckBox CheckBoxEnglish = new CheckBox();
+        public CheckBox CheckBoxTest = new CheckBox();
+        public CheckBox CheckBoxSendQuery = new CheckBox();
         private TextBox TextBoxInput1 = new TextBox();
 
         public bool inTraining = false;
@@ -91,53 +91,53 @@ namespace TestLUIS
             TextBoxInput1.Multiline = true;
             Controls.Add(TextBoxInput1);
             TextBoxInput1.Text = "INPUTQUERY";
-            CheckBox001.Appearance = Appearance.Button;
-            CheckBox001.Location = new Point(10, 120);
-            CheckBox001.Size = new Size(170, 25);
-            CheckBox001.Text = "SPANISH";
-            CheckBox001.TextAlign =  ContentAlignment.MiddleCenter;
-            CheckBox001.CheckState = CheckState.Unchecked;
-            Controls.Add(CheckBox001);
-            CheckBox002.Appearance = Appearance.Button;
-            CheckBox002.Location = new Point(10, 150);
-            CheckBox002.Size = new Size(170, 25);
-            CheckBox002.Text = "ENGLISH";
-            CheckBox002.TextAlign = ContentAlignment.MiddleCenter;
-            CheckBox002.CheckState = CheckState.Unchecked;
-            Controls.Add(CheckBox002);
-            CheckBox003.Appearance = Appearance.Button;
-            CheckBox003.Location = new Point(10, 180);
-            CheckBox003.Size = new Size(170, 25);
-            CheckBox003.Text = "TEST";
-            CheckBox003.TextAlign = ContentAlignment.MiddleCenter;
-            CheckBox003.CheckState = CheckState.Unchecked;
-            Controls.Add(CheckBox003);
-            CheckBox004.Appearance = Appearance.Button;
-            CheckBox004.Location = new Point(10, 210);
-            CheckBox004.Size = new Size(170, 25);
-            CheckBox004.Text = "SEND QUERY";
-            CheckBox004.TextAlign = ContentAlignment.MiddleCenter;
-            CheckBox004.CheckState = CheckState.Unchecked;
-            Controls.Add(CheckBox004);
+            CheckBoxSpanish.Appearance = Appearance.Button;
+            CheckBoxSpanish.Location = new Point(10, 120);
+            CheckBoxSpanish.Size = new Size(170, 25);
+            CheckBoxSpanish.Text = "SPANISH";
+            CheckBoxSpanish.TextAlign =  ContentAlignment.MiddleCenter;
+            CheckBoxSpanish.CheckState = CheckState.Unchecked;
+            Controls.Add(CheckBoxSpanish);
+            CheckBoxEnglish.Appearance = Appearance.Button;
+            CheckBoxEnglish.Location = new Point(10, 150);
+            CheckBoxEnglish.Size = new Size(170, 25);
+            CheckBoxEnglish.Text = "ENGLISH";
+            CheckBoxEnglish.TextAlign = ContentAlignment.MiddleCenter;
+            CheckBoxEnglish.CheckState = CheckState.Unchecked;
+            Controls.Add(CheckBoxEnglish);
+            CheckBoxTest.Appearance = Appearance.Button;
+            CheckBoxTest.Location = new Point(10, 180);
+            CheckBoxTest.Size = new Size(170, 25);
+            CheckBoxTest.Text = "TEST";
+            CheckBoxTest.TextAlign = ContentAlignment.MiddleCenter;
+            CheckBoxTest.CheckState = CheckState.Unchecked;
+            Controls.Add(CheckBoxTest);
+            CheckBoxSendQuery.Appearance = Appearance.Button;
+            CheckBoxSendQuery.Location = new Point(10, 210);
+            CheckBoxSendQuery.Size = new Size(170, 25);
+            CheckBoxSendQuery.Text = "SEND QUERY";
+            CheckBoxSendQuery.TextAlign = ContentAlignment.MiddleCenter;
+            CheckBoxSendQuery.CheckState = CheckState.Unchecked;
+            Controls.Add(CheckBoxSendQuery);
 
-            this.CheckBox001.Click += new System.EventHandler(this.checkBox001_Click);
-            this.CheckBox002.Click += new System.EventHandler(this.checkBox002_Click);
-            this.CheckBox003.Click += new System.EventHandler(this.checkBox003_Click);
-            this.CheckBox004.Click += new System.EventHandler(this.checkBox004_Click);
+            this.CheckBoxSpanish.Click += new System.EventHandler(this.checkBoxSpanish_Click);
+            this.CheckBoxEnglish.Click += new System.EventHandler(this.checkBoxEnglish_Click);
+            this.CheckBoxTest.Click += new System.EventHandler(this.checkBoxTest_Click);
+            this.CheckBoxSendQuery.Click += new System.EventHandler(this.checkBoxSendQuery_Click);
 
         }
-        private async void checkBox001_Click(object sender, EventArgs e)
+        private async void checkBoxSpanish_Click(object sender, EventArgs e)
         {
             TextBoxOutput1.Text = "Language: SPANISH";
             language = "SPANISH";
         }
-        private async void checkBox002_Click(object sender, EventArgs e)
+        private async void checkBoxEnglish_Click(object sender, EventArgs e)
         {
             TextBoxOutput1.Text = "Language: ENGLISH";
             language = "ENGLISH";
             inTraining = true;
         }
-        private async void checkBox003_Click(object sender, EventArgs e)
+        private async void checkBoxTest_Click(object sender, EventArgs e)
         {
             try
             {
@@ -148,7 +148,7 @@ namespace TestLUIS
                 Console.WriteLine(e1.Message);
             }
         }
-        private async void checkBox004_Click(object sender, EventArgs e)
+        private async void checkBoxSendQuery_Click(object sender, EventArgs e)
         {
 
             Console.WriteLine("start");

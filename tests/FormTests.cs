@@ -75,7 +75,7 @@ public class FormTests
     {
         form.Controls.OfType<TextBox>().Single(box => box != form.TextBoxOutput1).Text = query;
         form.TextBoxOutput1.Text = "";
-        Click(form.CheckBox004);
+        Click(form.CheckBoxSendQuery);
         Assert.Equal("", form.TextBoxOutput1.Text); // the form is free while the request is under way
         WaitFor(() => form.TextBoxOutput1.Text != "");
         return form.TextBoxOutput1.Text;
@@ -101,7 +101,7 @@ public class FormTests
         using (var form = ShowForm())
         {
             Assert.Equal(new[] { "SPANISH", "ENGLISH", "TEST", "SEND QUERY" },
-                new[] { form.CheckBox001, form.CheckBox002, form.CheckBox003, form.CheckBox004 }.Select(button => button.Text));
+                new[] { form.CheckBoxSpanish, form.CheckBoxEnglish, form.CheckBoxTest, form.CheckBoxSendQuery }.Select(button => button.Text));
             Assert.Equal("...", form.TextBoxOutput1.Text);
             Assert.Contains(form.Controls.OfType<TextBox>(), box => box.Text == "INPUTQUERY");
         }
@@ -112,10 +112,10 @@ public class FormTests
     {
         using (var form = ShowForm())
         {
-            Click(form.CheckBox002);
+            Click(form.CheckBoxEnglish);
             Assert.Equal("Language: ENGLISH", form.TextBoxOutput1.Text);
             Assert.Equal("ENGLISH", form.language);
-            Click(form.CheckBox001);
+            Click(form.CheckBoxSpanish);
             Assert.Equal("Language: SPANISH", form.TextBoxOutput1.Text);
             Assert.Equal("SPANISH", form.language);
         }
@@ -153,7 +153,7 @@ public class FormTests
     {
         using (var form = ShowForm())
         {
-            Click(form.CheckBox002);
+            Click(form.CheckBoxEnglish);
             var answer = JObject.Parse(SendQuery(form, "The customer orders pizza today"));
             Assert.Equal("The customer orders pizza today", (string)answer["query"]);
             Assert.Equal("customer", (string)answer["prediction"]["entities"]["QuienEntity"][0]["SUST"][0]);
@@ -170,7 +170,7 @@ public class FormTests
         {
             using (var form = ShowForm())
             {
-                Click(form.CheckBox003);
+                Click(form.CheckBoxTest);
                 WaitFor(() => console.ToString().TrimEnd().EndsWith("}"));
             }
         }
@@ -201,7 +201,7 @@ public class FormTests
             {
                 Assert.Equal(error, SendQuery(form, "El cliente compra pizzas"));
                 console.GetStringBuilder().Clear();
-                Click(form.CheckBox003);
+                Click(form.CheckBoxTest);
                 WaitFor(() => console.ToString() != "");
                 Assert.Equal(testError + Environment.NewLine, console.ToString());
             }
