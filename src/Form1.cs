@@ -83,8 +83,7 @@ namespace TestLUIS
             TextBoxOutput1.TabIndex = 15;
             TextBoxOutput1.WordWrap = true;
             TextBoxOutput1.Text = "...";
-            System.Drawing.Font currentFont = new System.Drawing.Font("Times New Roman", 18, FontStyle.Bold);
-            TextBoxOutput1.Font = currentFont;
+            TextBoxOutput1.Font = new System.Drawing.Font("Times New Roman", 18, FontStyle.Bold);
             Controls.Add(TextBoxOutput1);
             TextBoxInput1.Location = new Point(10, 300);
             TextBoxInput1.Size = new Size(200, 250);
@@ -254,9 +253,7 @@ namespace TestLUIS
                         }
                     }
                     catch { }
-                    IOrderedEnumerable<Word> ordered = wordlist.
-                    OrderBy(x => x.index);
-                    foreach(Word word in ordered)
+                    foreach(Word word in wordlist.OrderBy(x => x.index))
                     {
                         outString += "(";
                         outString += word.word + "|";
@@ -356,9 +353,7 @@ namespace TestLUIS
                         }
                     }
                     catch { }
-                    IOrderedEnumerable<Word> orderedQue = wordlistQue.
-                    OrderBy(x => x.index);
-                    foreach (Word word in orderedQue)
+                    foreach (Word word in wordlistQue.OrderBy(x => x.index))
                     {
                         outString += "(";
                         outString += word.word + "|";
